@@ -15,7 +15,7 @@ public class Ending : MonoBehaviour
 	public bool fadeOut;
 	public bool fadeAway;
 	public AudioClip introMusic;
-	private string achieveID = "YOUR_ACHIEVEMENT_ID";
+	private string achieveID = bralelix.SocialFeature.achievement_take_poopoo_home;
 
 	void Start () 
 	{

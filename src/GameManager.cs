@@ -369,7 +369,7 @@ public class GameManager : MonoBehaviour
 	{
 		SoundManager.PlaySfx(collect);
 		// Transfers in steps of 100 above 199, 10 above 19, then 1, 0.05 s apart; 235 goes as 100,
-		// then 10 ×11, then 1 ×5.
+		// then 10 ×12, then 1 ×15.
 		if(coinForWallet > 199)
 		{
 			coinForWallet -= 100;

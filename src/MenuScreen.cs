@@ -36,7 +36,7 @@ public class MenuScreen : MonoBehaviour
     /// the old screen hides first, and currentScreen switches only once that hide completes. A null
     /// screen just hides the current one.
     /// </summary>
-    public static void ShowScreen(MenuScreen screen, Callback callback = null)
+    public static void ShowScreen(MenuScreen screen = null, Callback callback = null)
     {
         if (currentScreen == screen)
 	    {

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using GooglePlayGames;
 using GooglePlayGames.BasicApi;
 
-public enum SocialStatus
+public enum SocialService
 {
     GooglePlay
 };
@@ -15,12 +15,12 @@ public enum SocialStatus
 /// </summary>
 public class Ranking : MonoBehaviour
 {
-    private SocialStatus socialStatus;
+    private SocialService socialStatus;
 
     public GameObject loadingWheel;
 
-    public SocialStatus foriOS;
-    public SocialStatus forAndroid;
+    public SocialService foriOS;
+    public SocialService forAndroid;
 
     public AudioClip buttonSFX;
 
