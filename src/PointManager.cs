@@ -119,8 +119,14 @@ public class PointManager : MonoBehaviour
 			MyTrampoline += giftTrampoline;
 			getWelcomeGift = true;
 			SavePlayerInfo();
-			GameManager.Game.ShowWelcome();
+			// Shown over the title screen, once the fade into it has finished.
+			Invoke("ShowWelcome", 1f);
 		}
+	}
+
+	void ShowWelcome()
+	{
+		GameManager.Game.ShowWelcome();
 	}
 
 	public void SavePlayerInfo()
@@ -201,7 +207,7 @@ public class PointManager : MonoBehaviour
 	public void HideMyBag()
 	{
 		if(bag == null) return;
-		bag.AnimateOut(null);
+		bag.AnimateOut(() => bag.gameObject.SetActive(false));
 	}
 
 	/// <summary>

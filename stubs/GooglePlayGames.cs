@@ -96,13 +96,17 @@ namespace GooglePlayGames
         {
             public bool authenticated { get; private set; }
 
+            // Answers on the next frame, as a sign-in service answers after the call returns.
             public void Authenticate(Action<bool> callback)
             {
-                bool ok = Application.internetReachability != NetworkReachability.NotReachable;
-                if (ok)
-                    authenticated = true;
-                if (callback != null)
-                    callback(ok);
+                Host.NextFrame(() =>
+                {
+                    bool ok = Application.internetReachability != NetworkReachability.NotReachable;
+                    if (ok)
+                        authenticated = true;
+                    if (callback != null)
+                        callback(ok);
+                });
             }
         }
     }

@@ -54,6 +54,7 @@ namespace UnityEngine
         static List<Pending> invokes = new List<Pending>();
         static List<Pending> destroys = new List<Pending>();
         static List<Coroutine> coroutines = new List<Coroutine>();
+        static List<Action> nextFrame = new List<Action>();
         static Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
         static double fixedAccumulator;
 
@@ -102,6 +103,7 @@ namespace UnityEngine
             invokes.Clear();
             destroys.Clear();
             coroutines.Clear();
+            nextFrame.Clear();
             Physics2D.Reset();
             Camera.current = null;
             nextButtons.Clear();
@@ -355,6 +357,12 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>Runs an answer of a stand-in service at the start of the next frame.</summary>
+        internal static void NextFrame(Action action)
+        {
+            nextFrame.Add(action);
+        }
+
         // ---- input, held for one frame ----
 
         public static void Press(string button) { nextButtons.Add(button); }
@@ -400,6 +408,10 @@ namespace UnityEngine
             Time.realtimeSinceStartup += Time.frameStep;
             Time.time += Time.deltaTime;
 
+            List<Action> answers = nextFrame;
+            nextFrame = new List<Action>();
+            foreach (Action answer in answers)
+                answer();
             RunStarts();
             fixedAccumulator += Time.deltaTime;
             while (fixedAccumulator >= Time.fixedDeltaTime - 1e-6)
