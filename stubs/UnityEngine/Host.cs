@@ -73,8 +73,14 @@ namespace UnityEngine
 
         // ---- registry ----
 
-        internal static void Register(GameObject go) { objects.Add(go); }
-        internal static void Register(Component c) { components.Add(c); }
+        // What is active is worked out again only after something was added, destroyed, switched
+        // on or off, or moved to an active or inactive parent.
+        static int version, cachedVersion = -1;
+        static Dictionary<Type, IList> live = new Dictionary<Type, IList>();
+
+        internal static void Changed() { version++; }
+        internal static void Register(GameObject go) { objects.Add(go); version++; }
+        internal static void Register(Component c) { components.Add(c); version++; }
 
         internal static IEnumerable<GameObject> ActiveObjects()
         {
@@ -83,12 +89,23 @@ namespace UnityEngine
 
         internal static IEnumerable<Object> FindActive(Type type)
         {
-            return components.Where(c => type.IsInstanceOfType(c) && !c.destroyed && c.gameObject.activeInHierarchy).Cast<Object>().ToList();
+            return Live<Component>().Where(type.IsInstanceOfType);
         }
 
-        internal static IEnumerable<T> Live<T>() where T : Component
+        internal static List<T> Live<T>() where T : Component
         {
-            return components.OfType<T>().Where(c => !c.destroyed && c.gameObject.activeInHierarchy).ToList();
+            if (cachedVersion != version)
+            {
+                live.Clear();
+                cachedVersion = version;
+            }
+            IList list;
+            if (!live.TryGetValue(typeof(T), out list))
+            {
+                list = components.OfType<T>().Where(c => !c.destroyed && c.gameObject.activeInHierarchy).ToList();
+                live[typeof(T)] = list;
+            }
+            return (List<T>)list;
         }
 
         /// <summary>Drops every object at once, sending nothing, and clears time, input and pending work, for a new scene.</summary>
@@ -117,6 +134,7 @@ namespace UnityEngine
             fixedAccumulator = 0;
             QuitRequested = false;
             Errors.Clear();
+            version++;
         }
 
         // ---- messages ----
@@ -168,6 +186,7 @@ namespace UnityEngine
 
         internal static void ActivationChanged(GameObject go, bool nowActive)
         {
+            version++;
             if (nowActive)
             {
                 foreach (GameObject g in go.Tree(false).ToList())
@@ -202,6 +221,7 @@ namespace UnityEngine
         {
             if (obj.destroyed)
                 return;
+            version++;
             GameObject go = obj as GameObject;
             if (go == null)
             {

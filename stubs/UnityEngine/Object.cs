@@ -146,6 +146,7 @@ namespace UnityEngine
         internal void SetActiveQuietly(bool value)
         {
             active = value;
+            Host.Changed();
         }
 
         public bool CompareTag(string t)

@@ -150,6 +150,8 @@ namespace UnityEngine
             }
 
             List<Collider2D> colliders = Host.Live<Collider2D>().Where(c => c.enabled).ToList();
+            Rect[] boxes = colliders.Select(c => c.Box).ToArray();
+            bool[] bodies = colliders.Select(c => c.attachedRigidbody != null).ToArray();
             var now = new HashSet<(Collider2D, Collider2D)>();
             var started = new List<(Collider2D, Collider2D)>();
             for (int i = 0; i < colliders.Count; i++)
@@ -157,11 +159,10 @@ namespace UnityEngine
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
                     Collider2D a = colliders[i], b = colliders[j];
-                    if ((a.attachedRigidbody == null && b.attachedRigidbody == null) || Ignored(a, b))
+                    if ((!bodies[i] && !bodies[j]) || Ignored(a, b))
                         continue;
                     bool trigger = a.isTrigger || b.isTrigger;
-                    Rect ra = a.Box;
-                    if (!(trigger ? ra.Overlaps(b.Box) : Grow(ra, contactDistance).Overlaps(b.Box)))
+                    if (!(trigger ? boxes[i].Overlaps(boxes[j]) : Grow(boxes[i], contactDistance).Overlaps(boxes[j])))
                         continue;
                     var key = Key(a, b);
                     now.Add(key);
