@@ -72,22 +72,22 @@ namespace GooglePlayGames
 
         public void ShowLeaderboardUI()
         {
-            List<string> ids = new List<string>(scores.Keys);
-            ids.Sort(StringComparer.Ordinal);
-            if (ids.Count == 0)
-                Debug.Log("Leaderboard: (empty)");
-            foreach (string id in ids)
-                Debug.Log("Leaderboard: " + id + "=" + scores[id].ToString(CultureInfo.InvariantCulture));
+            Print("Leaderboard", scores);
         }
 
         public void ShowAchievementsUI()
         {
-            List<string> ids = new List<string>(progress.Keys);
+            Print("Achievements", progress);
+        }
+
+        static void Print<T>(string screen, IDictionary<string, T> records) where T : IFormattable
+        {
+            List<string> ids = new List<string>(records.Keys);
             ids.Sort(StringComparer.Ordinal);
             if (ids.Count == 0)
-                Debug.Log("Achievements: (empty)");
+                Debug.Log(screen + ": (empty)");
             foreach (string id in ids)
-                Debug.Log("Achievements: " + id + "=" + progress[id].ToString(CultureInfo.InvariantCulture));
+                Debug.Log(screen + ": " + id + "=" + records[id].ToString(null, CultureInfo.InvariantCulture));
         }
 
         // Sign-in succeeds while the network is reachable; a failed attempt leaves the state as
