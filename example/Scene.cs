@@ -376,7 +376,7 @@ public static class Scene
 		bg2.gameObject.tag = "BG1";
 		Add<BGFade>(bg2.transform);
 		Add<FlyingControl>(Sprite("Bird", sky, 2f, 2f, 0.5f, 0.5f).transform);
-		Add<CloudControl>(Sprite("Cloud", Obj("CloudHolder", sky, -1f, 3.94f), 0f, 0f, 2f, 1f).transform);
+		Add<CloudControl>(Sprite("Cloud", Obj("CloudHolder", sky, -1f, 3.9f), 0f, 0f, 2f, 1f).transform);
 		Solid(Sprite("Roof", sky, -6f, 3.2f, 4f, 0.2f), 0);
 		Transform hopper = Sprite("Hopper", sky, -6f, 3.6f, 0.4f, 0.4f).transform;
 		Box<BoxCollider2D>(hopper);
