@@ -273,6 +273,7 @@ public static class Scene
 
 		GameObject wall = Prefab("BG_Wall", 0, "BG_Wall");
 		wall.transform.localScale = new Vector3(20f, 12f, 1f);
+		wall.GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f, 0f);
 		SetBGWall bgWall = Add<SetBGWall>(wall.transform);
 		bgWall.BGBlue = Spr("BGBlue");
 		bgWall.BGPuple = Spr("BGPuple");
