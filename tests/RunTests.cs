@@ -156,8 +156,10 @@ public class RunTests : Play
 		Assert.True(blue.color.a < 1f);
 		SpriteRenderer purple = GameObject.FindGameObjectsWithTag("BG_Wall").Select(w => w.GetComponent<SpriteRenderer>()).Single(r => r != blue);
 		Assert.Equal("BGPuple", purple.sprite.name);
+		Assert.InRange(purple.color.a, 0.01f, 0.99f);
 		Run("wait 60");
 		Assert.True(blue == null);
+		Assert.True(purple.color.a >= 1f);
 		Assert.Equal(new[] { "BG_Wall(Clone)" }, World().Where(n => n.StartsWith("BG_Wall")));
 		Assert.Equal(60f, Player.CurrentSpeed);
 
@@ -325,7 +327,7 @@ public class RunTests : Play
 		Assert.Contains("PlayerAlarm", World());
 		Run("wait 560");
 		Assert.Equal(0.5f, Player.transform.localScale.x);
-		Assert.DoesNotContain("PlayerAlarm", World());
+		Assert.Equal(520f, Player.jumpForce);
 		Run("wait 45");
 		Assert.Equal(1f, Player.transform.localScale.x);
 		Assert.Equal(600f, Player.jumpForce);
