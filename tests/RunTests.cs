@@ -248,6 +248,7 @@ public class RunTests : Play
 		int score = GameManager.Game.GetScore;
 		Run("press Jump");
 		WaitUntil(() => Player.body.velocity.y < 0f, 60, "falling");
+		// An enemy on the ground under the falling player.
 		EnemyControl enemy = Place(Find<EnemyControl>("Enemy"), 0.3f, false);
 		WaitUntil(() => !enemy.gameObject.activeSelf, 60, "enemy stomped");
 		Assert.True(cam.position != rest);
@@ -413,7 +414,8 @@ public class RunTests : Play
 		Assert.Equal(new[] { "Grass1", "Grass2" }, grasses.OrderBy(g => g));
 		Assert.False(cloud.gameObject.activeSelf);
 		Assert.Equal(1f, cloud.transform.localScale.x);
-		Assert.Equal("BG1", Find<SetBG>().GetComponent<SpriteRenderer>().sprite.name);
+		Assert.All(UnityEngine.Object.FindObjectsOfType<SetBG>(), b => Assert.Equal("BG1", b.GetComponent<SpriteRenderer>().sprite.name));
+		// The wheel shown for the sign-in at start hides itself after its 500 frames.
 		Assert.False(wheel.gameObject.activeSelf);
 	}
 
@@ -422,7 +424,7 @@ public class RunTests : Play
 	{
 		Begin();
 		Animator anim = Player.GetComponent<Animator>();
-		// Continue after a death: the wing drops off on landing.
+		// A death on the last heart, then the free continue: the wing drops off on landing.
 		Player.LivesLeft = 0;
 		Place(Find<EnemyControl>("Enemy"), 2f, false);
 		WaitUntil(() => Shown("Screen") == "FinishMenu", 300, "finish screen");
@@ -434,14 +436,14 @@ public class RunTests : Play
 		Assert.True(anim.GetCurrentAnimatorStateInfo(0).IsName("HeroRun"));
 
 		// The cape shows its shooting sprite while attacking.
-		Items cape = Place(Find<Items>("Cape"), 2f);
+		Place(Find<Items>("Cape"), 2f);
 		WaitUntil(() => Player.capeWear.enabled, 60, "cape on");
 		Run("press Fire1", "wait 1");
 		Assert.Equal("CapeShoot", Player.capeWear.sprite.name);
 		Run("wait 30");
 		Assert.Equal("CapeRun", Player.capeWear.sprite.name);
 
-		// Reaching the finish makes the player happy: it rises and floats.
+		// Reaching the finish makes the player happy, which lifts it to float.
 		float y = Player.transform.position.y;
 		Place(Find<Transform>("Finish"), 2f);
 		WaitUntil(() => anim.GetCurrentAnimatorStateInfo(0).IsName("HeroHappy"), 60, "happy");
@@ -455,6 +457,7 @@ public class RunTests : Play
 		BossControl boss = Find<BossControl>();
 		Run("press Jump");
 		WaitUntil(() => Player.body.velocity.y < 0f, 60, "falling");
+		// A tete floating under the falling player, as the boss shoots them.
 		GameObject tete = UnityEngine.Object.Instantiate(boss.tetePrefeb, Player.transform.position + new Vector3(0.3f, -1.8f, 0f), Quaternion.identity);
 		WaitUntil(() => tete == null, 60, "tete stomped");
 		Assert.Equal(1, GameManager.Game.KillFeet);
