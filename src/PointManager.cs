@@ -124,9 +124,13 @@ public class PointManager : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// The welcome toggles over the title screen, so it waits for a player still there.
+	/// </summary>
 	void ShowWelcome()
 	{
-		GameManager.Game.ShowWelcome();
+		if(MenuScreen.currentScreen == GameManager.Game.startMenu)
+			GameManager.Game.ShowWelcome();
 	}
 
 	public void SavePlayerInfo()

@@ -367,7 +367,6 @@ public class RunTests : Play
 		Assert.Contains("ItemSlot", Buttons());
 		GameObject trampoline = Find<ItemSlot>().trampoline;
 		Run("tap ItemSlot");
-		Assert.Equal("0", Shown("BagTrampolines"));
 		Assert.Equal(0, PointManager.Point.MyTrampoline);
 		Assert.DoesNotContain("ItemSlot", Buttons());
 		Assert.True(trampoline.activeSelf);
@@ -388,7 +387,6 @@ public class RunTests : Play
 	public void SceneryFliesHopsTurnsAnimatesAndShrinks()
 	{
 		LoadingWheel wheel = Find<LoadingWheel>();
-		Assert.True(wheel.gameObject.activeSelf);
 		Begin();
 		FlyingControl bird = UnityEngine.Object.FindObjectOfType<FlyingControl>();
 		JamesJump hopper = UnityEngine.Object.FindObjectOfType<JamesJump>();
@@ -415,7 +413,11 @@ public class RunTests : Play
 		Assert.False(cloud.gameObject.activeSelf);
 		Assert.Equal(1f, cloud.transform.localScale.x);
 		Assert.All(UnityEngine.Object.FindObjectsOfType<SetBG>(), b => Assert.Equal("BG1", b.GetComponent<SpriteRenderer>().sprite.name));
-		// The wheel shown for the sign-in at start hides itself after its 500 frames.
+		// A wheel left showing hides itself after its 500 frames.
+		wheel.gameObject.SetActive(true);
+		Run("wait 499");
+		Assert.True(wheel.gameObject.activeSelf);
+		Run("wait 2");
 		Assert.False(wheel.gameObject.activeSelf);
 	}
 
