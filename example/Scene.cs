@@ -607,6 +607,7 @@ public static class Scene
 		ads.finishScene = f.gameObject;
 		Btn("ContinueStart", continueScreen.transform, () => ads.ContinueStart());
 		gm.continueButton = cont.gameObject;
+		point.continueByAds = ads;
 
 		Transform ending = Obj("Ending", Root.transform, 0f, 0f);
 		ending.localScale = new Vector3(20f, 12f, 1f);

@@ -29,8 +29,9 @@ public class PointManager : MonoBehaviour
 	// Address of the DynamoDB service; the scene fills it from the DYNAMODB_URL environment
 	// variable. Credentials and region come from the AWS_* environment variables.
 	public string serviceURL;
-	// ResetGameStatus zeroes the counter each run; the finish screen shows the cost.
-	public int ContinueCounter;
+	// The continue button on the finish screen, whose count ContinueCounter is.
+	public ContinueByAds continueByAds;
+	// The finish screen shows the cost.
 	public int ContinueCost;
 
 	//private var
@@ -62,6 +63,18 @@ public class PointManager : MonoBehaviour
 		get{return myTrampoline;}
 		set{myTrampoline = value;
 			if(trampolineText != null) trampolineText.text = myTrampoline.ToString();
+		}
+	}
+
+	/// <summary>
+	/// The continues used in this run: ResetGameStatus zeroes it each run, which brings the
+	/// continue button back.
+	/// </summary>
+	public int ContinueCounter
+	{
+		get{return continueByAds.continueCount;}
+		set{continueByAds.continueCount = value;
+			continueByAds.ActivateButton();
 		}
 	}
 

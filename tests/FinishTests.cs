@@ -348,7 +348,7 @@ public class FinishTests : Play
 	}
 
 	[Fact]
-	public void ThirdContinueIsRefused()
+	public void ThirdContinueIsRefusedUntilTheNextRun()
 	{
 		PlayerPrefs.SetInt("firstContinue", 1);
 		Program.Start();
@@ -368,6 +368,14 @@ public class FinishTests : Play
 		Assert.Null(Advertisement.LastPlacementId);
 		Assert.Contains("Screen: FinishMenu", Show());
 		Assert.DoesNotContain("Player (", Show());
+
+		// The next run has its two continues back.
+		Home();
+		Die();
+		Assert.Equal("2", Text("ContinueCounter"));
+		Assert.Equal(1f, Find<Image>("Continue").color.a, 3);
+		Run("tap Continue");
+		Assert.Contains("Screen: ContinueScreen", Show());
 	}
 
 	[Fact]
