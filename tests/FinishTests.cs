@@ -21,7 +21,7 @@ public class FinishTests : Play
 	{
 		Transform p = GameManager.Game.Player.transform;
 		p.position = new Vector3(p.position.x, -20f, 0f);
-		WaitFor(() => MenuScreen.currentScreen == GameManager.Game.finishMenu, 300);
+		WaitUntil(() => MenuScreen.currentScreen == GameManager.Game.finishMenu, 300, "condition");
 		Run("wait 20");
 	}
 
@@ -43,13 +43,6 @@ public class FinishTests : Play
 		string world = Show().Split('\n').First(l => l.StartsWith("World: "));
 		return Regex.Matches(world, @"(?<=: |, )" + Regex.Escape(name) + @" \((-?[\d.]+), (-?[\d.]+)\)")
 			.Select(m => float.Parse(m.Groups[2].Value, System.Globalization.CultureInfo.InvariantCulture) + 0f).ToList();
-	}
-
-	static void WaitFor(Func<bool> done, int maxFrames)
-	{
-		for (int i = 0; i < maxFrames && !done(); i++)
-			Run("wait 1");
-		Assert.True(done(), "condition not reached in " + maxFrames + " frames");
 	}
 
 	static EnemyControl[] Enemies()
@@ -78,11 +71,11 @@ public class FinishTests : Play
 		StartRun();
 		Assert.Equal("Run 100 Meters", Text("MissionTitle"));
 		Slider bar = Find<Slider>("MissionBar");
-		WaitFor(() => GameManager.Game.CurrentDistance >= 50, 900);
+		WaitUntil(() => GameManager.Game.CurrentDistance >= 50, 900, "condition");
 		Assert.InRange(bar.value, 0.49f, 0.52f);
 
 		GameObject effect = Find<CompleteMission>().gameObject;
-		WaitFor(() => effect.activeSelf, 900);
+		WaitUntil(() => effect.activeSelf, 900, "condition");
 		Assert.Contains("MissionComplete: Mission complete!", Show());
 		Assert.Equal(100, PlayGamesPlatform.Instance.Progress[bralelix.SocialFeature.achievement_run_100_meters]);
 		Run("wait 60");
@@ -153,7 +146,7 @@ public class FinishTests : Play
 		Assert.True(GameManager.Game.CurrentDistance > distance);
 
 		// Die with enemies in view; the ad continue halts them while its prompt is up.
-		WaitFor(() => Enemies().Any(e => Mathf.Abs(e.transform.position.x) < 8f), 900);
+		WaitUntil(() => Enemies().Any(e => Mathf.Abs(e.transform.position.x) < 8f), 900, "condition");
 		Die();
 		Run("tap Continue");
 		Assert.Equal("rewardedVideo", Advertisement.LastPlacementId);
@@ -216,7 +209,7 @@ public class FinishTests : Play
 			boss.Attacked();
 
 		// The bed stops the scroll and the player walks on to the finish.
-		WaitFor(() => GameManager.Game.mainLayer.parallaxSpeed == 0f, 600);
+		WaitUntil(() => GameManager.Game.mainLayer.parallaxSpeed == 0f, 600, "condition");
 		Run("wait 1");
 		float bed = GameObject.Find("Bed").transform.position.x;
 		float player = GameManager.Game.Player.transform.position.x;
@@ -226,7 +219,7 @@ public class FinishTests : Play
 
 		// Finish: the player floats happily and the ending fades in.
 		SpriteRenderer ending = Find<Ending>().GetComponent<SpriteRenderer>();
-		WaitFor(() => ending.gameObject.activeSelf, 900);
+		WaitUntil(() => ending.gameObject.activeSelf, 900, "condition");
 		Run("wait 5");
 		Assert.InRange(ending.color.a, 0.1f, 0.9f);
 		Assert.Contains("Thanks (", Show());
@@ -258,7 +251,7 @@ public class FinishTests : Play
 		Assert.Equal(0, GameManager.Game.GetScore);
 
 		// The mission (100 m in all) completes in the continued part.
-		WaitFor(() => GameManager.Game.CurrentDistance >= 110, 900);
+		WaitUntil(() => GameManager.Game.CurrentDistance >= 110, 900, "condition");
 		Die();
 		Assert.Equal("100", Text("MissionScore"));
 		Assert.Equal(Number("Score") + Number("Distance") - firstDistance + 100, Number("Total"));
@@ -401,7 +394,7 @@ public class FinishTests : Play
 			if (run == 0)
 			{
 				game.Player.runSpeed = game.Player.runSpeedMax = 60f;
-				WaitFor(() => game.CurrentDistance >= 100, 300);
+				WaitUntil(() => game.CurrentDistance >= 100, 300, "condition");
 			}
 			game.KillFeet = game.FoodCollect = game.CoinCollect = game.KillEnemy = 1000;
 			Die();

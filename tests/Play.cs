@@ -56,6 +56,14 @@ public abstract class Play : IDisposable
 		return PlayerPrefs.GetInt(key, -1).ToString();
 	}
 
+	/// <summary>Runs frames one by one until the condition holds, failing after max frames.</summary>
+	protected static void WaitUntil(Func<bool> condition, int max, string what)
+	{
+		for (int i = 0; i < max && !condition(); i++)
+			Run("wait 1");
+		Assert.True(condition(), what + " within " + max + " frames");
+	}
+
 	/// <summary>Taps to the title screen, then Play, and waits until the run is under way.</summary>
 	protected static void StartRun()
 	{

@@ -23,14 +23,6 @@ public class RunTests : Play
 		Run("tap Tap", "wait 360", "tap Play", "wait 150");
 	}
 
-	/// <summary>Runs frames one by one until the condition holds, failing after max frames.</summary>
-	static void WaitUntil(Func<bool> condition, int max, string what)
-	{
-		for (int i = 0; i < max && !condition(); i++)
-			Run("wait 1");
-		Assert.True(condition(), what + " within " + max + " frames");
-	}
-
 	/// <summary>The line of Show() that starts with the given label, without the label.</summary>
 	static string Shown(string label)
 	{
