@@ -72,7 +72,6 @@ namespace UnityEngine
     {
         internal static Camera current;
         public float orthographicSize = 5f;
-        public bool orthographic = true;
 
         public static Camera main
         {
@@ -119,7 +118,6 @@ namespace UnityEngine
 
         public void Play() { isPlaying = true; }
         public void Pause() { isPlaying = false; }
-        public void UnPause() { isPlaying = true; }
 
         public void Stop()
         {
@@ -207,7 +205,6 @@ namespace UnityEngine
         }
 
         public void SetBool(string name, bool value) { bools[name] = value; }
-        public bool GetBool(string name) { return bools.TryGetValue(name, out bool v) && v; }
         public void SetTrigger(string name) { triggers.Add(name); }
         public void ResetTrigger(string name) { triggers.Remove(name); }
 

@@ -24,9 +24,7 @@ namespace UnityEngine
         public static float fixedDeltaTime = 0.02f;
         public static float time { get; internal set; }
         public static float fixedTime { get; internal set; }
-        public static float unscaledTime { get; internal set; }
         public static float realtimeSinceStartup { get; internal set; }
-        public static int frameCount { get; internal set; }
 
         public static float deltaTime
         {
@@ -345,11 +343,6 @@ namespace UnityEngine
             invokes.RemoveAll(p => ReferenceEquals(p.owner, owner) && (method == null || p.method == method));
         }
 
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return invokes.Any(p => ReferenceEquals(p.owner, owner) && p.method == method);
-        }
-
         internal static Coroutine StartCoroutine(MonoBehaviour owner, string name, IEnumerator routine)
         {
             var co = new Coroutine { owner = owner, methodName = name, routine = routine };
@@ -423,8 +416,6 @@ namespace UnityEngine
             keysUp = nextKeys; nextKeys = new HashSet<KeyCode>();
             touches = nextTouches; nextTouches = new List<Touch>();
 
-            Time.frameCount++;
-            Time.unscaledTime += Time.frameStep;
             Time.realtimeSinceStartup += Time.frameStep;
             Time.time += Time.deltaTime;
 

@@ -22,11 +22,6 @@ namespace UnityEngine
             set { objectName = value; }
         }
 
-        public int GetInstanceID()
-        {
-            return id;
-        }
-
         public override string ToString()
         {
             return name;
@@ -386,11 +381,6 @@ namespace UnityEngine
             Host.CancelInvokes(this, methodName);
         }
 
-        public bool IsInvoking(string methodName)
-        {
-            return Host.IsInvoking(this, methodName);
-        }
-
         public Coroutine StartCoroutine(string methodName, object value = null)
         {
             MethodInfo m = Host.FindMethod(GetType(), methodName, value == null ? 0 : 1);
@@ -406,11 +396,6 @@ namespace UnityEngine
         public void StopCoroutine(string methodName)
         {
             Host.StopCoroutines(this, methodName);
-        }
-
-        public void StopAllCoroutines()
-        {
-            Host.StopCoroutines(this, null);
         }
     }
 

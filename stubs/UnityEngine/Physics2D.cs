@@ -78,8 +78,6 @@ namespace UnityEngine
     public class Collision2D
     {
         public Collider2D collider { get; internal set; }
-        public Collider2D otherCollider { get; internal set; }
-        public Vector2 relativeVelocity { get; internal set; }
 
         public GameObject gameObject
         {
@@ -89,11 +87,6 @@ namespace UnityEngine
         public Transform transform
         {
             get { return collider.transform; }
-        }
-
-        public Rigidbody2D rigidbody
-        {
-            get { return collider.attachedRigidbody; }
         }
     }
 
@@ -182,10 +175,8 @@ namespace UnityEngine
                 }
                 else
                 {
-                    Vector2 va = a.attachedRigidbody != null ? a.attachedRigidbody.velocity : Vector2.zero;
-                    Vector2 vb = b.attachedRigidbody != null ? b.attachedRigidbody.velocity : Vector2.zero;
-                    Host.SendToObject(a.gameObject, "OnCollisionEnter2D", new Collision2D { collider = b, otherCollider = a, relativeVelocity = vb - va });
-                    Host.SendToObject(b.gameObject, "OnCollisionEnter2D", new Collision2D { collider = a, otherCollider = b, relativeVelocity = va - vb });
+                    Host.SendToObject(a.gameObject, "OnCollisionEnter2D", new Collision2D { collider = b });
+                    Host.SendToObject(b.gameObject, "OnCollisionEnter2D", new Collision2D { collider = a });
                 }
             }
             foreach (var (a, b) in ended)

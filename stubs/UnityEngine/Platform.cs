@@ -129,20 +129,11 @@ namespace UnityEngine
 
         public static void SetInt(string key, int value) { Set(key, "int", value.ToString(CultureInfo.InvariantCulture)); }
 
-        public static string GetString(string key, string defaultValue = "")
-        {
-            return Get(key, "string") ?? defaultValue;
-        }
-
-        public static void SetString(string key, string value) { Set(key, "string", value); }
-
         public static void DeleteKey(string key)
         {
             if (Values.Remove(key))
                 Write();
         }
-
-        public static void Save() { }
     }
 
     public static class Gizmos
