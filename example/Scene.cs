@@ -285,7 +285,6 @@ public static class Scene
 	{
 		SpriteRenderer body = Sprite("Player", Root.transform, -2.85f, -2.5f);
 		Transform p = body.transform;
-		p.localScale = new Vector3(1f, 1f, 1f);
 		p.gameObject.tag = "Player";
 		Box<BoxCollider2D>(p);
 		Body(p);

@@ -275,7 +275,6 @@ namespace UnityEngine
             copy.name = source.name + "(Clone)";
             foreach (Component c in map.Values.OfType<Component>().ToList())
                 Remap(c, map);
-            copy.SetActiveQuietly(false);
             copy.SetActive(source.activeSelf);
             return map[original];
         }
