@@ -297,7 +297,7 @@ public static class Scene
 		GameObject wing = Sprite("ContinueWing", p, -0.4f, 0.2f).gameObject;
 		wing.SetActive(false);
 
-		Transform w = Obj("Weapon", p, 1f, 0f);
+		Transform w = Obj("Weapon", p, 1f, 0.5f);
 		Add<Animator>(Obj("Muzzle", w));
 		Weapon weapon = Add<Weapon>(w);
 		weapon.fireSound = Clip("Fire");
@@ -374,7 +374,7 @@ public static class Scene
 		setBG.BG1 = Spr("BG1"); setBG.BG2 = Spr("BG2"); setBG.BG3 = Spr("BG3");
 		SpriteRenderer bg2 = Sprite("Tower", sky, 5f, 0.5f, 3f, 7f);
 		bg2.gameObject.tag = "BG1";
-		Add<BGFade>(bg2.transform);
+		Add<BGFade>(bg2.transform).modAlpha = 255f;
 		Add<FlyingControl>(Sprite("Bird", sky, 2f, 2f, 0.5f, 0.5f).transform);
 		Add<CloudControl>(Sprite("Cloud", Obj("CloudHolder", sky, -1f, 3.9f), 0f, 0f, 2f, 1f).transform);
 		Solid(Sprite("Roof", sky, -6f, 3.2f, 4f, 0.2f), 0);
@@ -418,11 +418,10 @@ public static class Scene
 
 		Transform hazards = Block(Section(main, "HazardSection", 1), "HazardBlock", false);
 		Solid(Sprite("Ground", hazards, -4f, -3.5f, 8f, 1f), groundLayer);
-		Solid(Sprite("Ground", hazards, 6f, -3.5f, 4f, 1f), groundLayer);
 		Transform spikes = Sprite("Spikes", hazards, -2f, -2.8f, 1f, 0.4f).transform;
 		spikes.gameObject.tag = "Spikes";
 		Box<BoxCollider2D>(spikes, true);
-		Transform falling = Sprite("FallingGround", hazards, 2f, -3.5f, 4f, 1f).transform;
+		Transform falling = Sprite("FallingGround", hazards, 4f, -3.5f, 8f, 1f).transform;
 		Solid(falling, groundLayer);
 		Box<BoxCollider2D>(falling, true).size = new Vector2(1f, 1.4f);
 		Body(falling, 1f, true);
@@ -575,7 +574,6 @@ public static class Scene
 		finish.totalScore = Txt("Total", f);
 		finish.bestScore = Txt("Best", f);
 		finish.getCoins = Txt("RunCoins", f);
-		finish.continueCost = Txt("ContinueCost", f);
 		gm.finishMenu = finish;
 		gm.gameOver = Txt("GameOver", f, "Game Over").gameObject;
 		gm.gameClear = Txt("GameClear", f, "Clear!").gameObject;
