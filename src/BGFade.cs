@@ -13,5 +13,9 @@ public class BGFade : MonoBehaviour {
 
 	void Update ()
 	{
+		SpriteRenderer sr = GetComponent<SpriteRenderer>();
+		Color color = sr.color;
+		color.a = modAlpha / 255.0f;
+		sr.color = color;
 	}
 }

@@ -109,6 +109,7 @@ public class PlayerControl : MonoBehaviour
     public void StandByContinue()
     {
         this.transform.position = continuePos;
+        body.velocity = Vector2.zero;
 
         SoundManager.UnpauseMusic();
 
@@ -152,6 +153,7 @@ public class PlayerControl : MonoBehaviour
         isGrounded = false;
         invincibilityTimer = 0f;
         capeWear.enabled = false;
+        CancelInvoke("UnwearCape");
 
         runSpeed = 6f;
         runSpeedMax = 12f;

@@ -125,6 +125,17 @@ public class PointManager : MonoBehaviour
 		MyTrampoline = info.Trampoline;
 		getWelcomeGift = info.GetWelcomeGift;
 		dataLoaded = true;
+		// The best score and tutorial level are the higher of the record's and this device's.
+		if(info.BestScore > GameManager.Game.BestScore)
+		{
+			GameManager.Game.BestScore = info.BestScore;
+			MissionManager.instance.SetBestScore(info.BestScore);
+		}
+		if(info.OnTutorialMission > MissionManager.instance.missionMin)
+		{
+			MissionManager.instance.missionMin = info.OnTutorialMission;
+			PlayerPrefs.SetInt("missionMin", info.OnTutorialMission);
+		}
 
 		if(!getWelcomeGift)
 		{

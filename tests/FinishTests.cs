@@ -109,6 +109,8 @@ public class FinishTests : Play
 		Assert.DoesNotContain("GameClear", shown);
 		Assert.Contains("Continue", Text("Buttons"));
 		Assert.DoesNotContain("HallOfFame", Text("Buttons"));
+		Assert.DoesNotContain("Pause", Text("Buttons"));
+		Assert.DoesNotContain("ItemSlot", Text("Buttons"));
 		int total = Number("Total");
 		Assert.Equal(Number("Score") + Number("Distance"), total);
 		Assert.Equal(total, Number("Best"));
@@ -155,7 +157,7 @@ public class FinishTests : Play
 		EnemyControl enemy = Enemies().First(e => Mathf.Abs(e.transform.position.x) < 8f);
 		float x = enemy.transform.position.x;
 		Assert.All(Enemies(), e => Assert.Equal(0f, e.walkSpeed));
-		Run("wait 60");
+		Run("wait 1200");
 		Assert.Equal(x, enemy.transform.position.x);
 
 		Run("tap ContinueStart", "wait 60");

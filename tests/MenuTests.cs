@@ -41,7 +41,11 @@ public class MenuTests : Play
 	/// <summary>Stores a record for this player, who has had the welcome gift already.</summary>
 	protected static void Returning(int coins, int pinko, int trampolines)
 	{
-		var info = new PlayerInfoEntity { UserID = SystemInfo.deviceUniqueIdentifier, Coins = coins, Pinko = pinko, Trampoline = trampolines, GetWelcomeGift = true };
+		Save(new PlayerInfoEntity { UserID = SystemInfo.deviceUniqueIdentifier, Coins = coins, Pinko = pinko, Trampoline = trampolines, GetWelcomeGift = true });
+	}
+
+	static void Save(PlayerInfoEntity info)
+	{
 		using (AmazonDynamoDBClient client = Client())
 		using (IDynamoDBContext context = Context(client))
 			context.SaveAsync(info).GetAwaiter().GetResult();
@@ -77,6 +81,8 @@ public class MenuTests : Play
 	[Fact]
 	public void TitleShowsHomeWithMusicAndTheStoredWallet()
 	{
+		Environment.SetEnvironmentVariable("UNITY_PLATFORM", "IPhonePlayer");
+		Program.Start();
 		Returning(42, 7, 3);
 		Assert.StartsWith("Screen: none", Show());
 		Assert.Contains("Buttons: Tap", Show());
@@ -89,6 +95,7 @@ public class MenuTests : Play
 		Assert.Contains("BagPinko: 7", s);
 		Assert.Contains("BagTrampolines: 3", s);
 		Assert.Contains("Music: IntroMusic volume 0.5", s);
+		Assert.Equal("LogoIOS", Find<Image>("Logo").sprite.name);
 		Assert.True(PointManager.Point.DataLoaded);
 		Assert.Equal(42, Record().Coins);
 		Assert.Empty(Host.Errors);
@@ -147,6 +154,8 @@ public class MenuTests : Play
 		Assert.StartsWith("Screen: StartMenu", s);
 		Assert.Contains("Music: IntroMusic", s);
 		Assert.DoesNotContain("Player (", s);
+		Assert.DoesNotContain("Pause", s);
+		Assert.DoesNotContain("ItemSlot", s);
 		Assert.Equal(1f, Time.timeScale);
 	}
 
@@ -380,9 +389,17 @@ public class MenuTests : Play
 		Run("tap Tap", "wait 60");
 		Assert.True(Record().GetWelcomeGift);
 		PointManager.Point.SaveAtFinish(25);
+		// Another device's best score and tutorial level.
+		PlayerInfoEntity r = Record();
+		r.BestScore = 5321;
+		r.OnTutorialMission = 1;
+		Save(r);
 
 		Program.Start();
 		Run("tap Tap", "wait 400");
+		Assert.Equal(5321, GameManager.Game.BestScore);
+		Assert.Equal("5321", Prefs("BestScore"));
+		Assert.Equal("1", Prefs("missionMin"));
 		string s = Show();
 		Assert.StartsWith("Screen: StartMenu", s);
 		Assert.Contains("BagCoins: 25", s);
@@ -391,6 +408,8 @@ public class MenuTests : Play
 		Assert.False(GameManager.Game.Welcome.gameObject.activeSelf);
 		Assert.Equal(1000, Record().Pinko);
 		Assert.Equal(25, Record().Coins);
+		Run("tap Play", "wait 60");
+		Assert.Contains("MissionTitle: Kill 1 Enemies With Feet", Show());
 	}
 
 	[Fact]

@@ -102,17 +102,26 @@ public class RunTests : Play
 		Assert.Equal(2, Hearts());
 		Assert.Contains("Pause", Buttons());
 
-		// A run that got a cape and a life, then home and Play again: all is back to the start.
+		// A run that got a cape (worn 5 s, a tuned inspector value) and a life, then home and Play
+		// again: all is back to the start.
+		Player.invincibleTimer = 5f;
 		WaitUntil(() => Player.capeWear.enabled && Hearts() == 3, 600, "cape and life");
 		Assert.NotEqual("0", Shown("Coins"));
-		Run("tap Pause", "wait 60", "tap Home", "wait 120", "tap Play", "wait 30");
+		Run("tap Pause", "wait 60", "tap Home", "wait 120", "tap Play", "wait 31");
 		Assert.Equal("0 m", Shown("Distance"));
 		Assert.Equal("0", Shown("Score"));
 		Assert.Equal("0", Shown("Coins"));
 		Assert.StartsWith("Player (-2.8, -2.5), BG_Wall (0, 0)", Shown("World"));
 		Assert.DoesNotContain("CapeWear", World());
 		Assert.Equal(new[] { "StartBlock" }, GameManager.Game.mainLayer.activeBlocks.Select(b => b.name.Replace("(Clone)", "")).Distinct());
-		Run("wait 240");
+		// The last run's cape does not end in this one.
+		bool alarm = false;
+		for (int i = 0; i < 240; i++)
+		{
+			Run("wait 1");
+			alarm |= InView("PlayerAlarm");
+		}
+		Assert.False(alarm);
 		Assert.Equal(2, Hearts());
 		Assert.Contains("Music: GameMusic volume 0.5", Show());
 	}
@@ -318,7 +327,9 @@ public class RunTests : Play
 		Assert.Equal(0.5f, Player.transform.localScale.x);
 		Assert.Equal(520f, Player.jumpForce);
 		Assert.Contains("PlayerAlarm", World());
-		Run("wait 560");
+		Run("wait 30", "press Fire1", "wait 5");
+		Assert.Contains("Poo(Clone)", World());
+		Run("wait 524");
 		Assert.Equal(0.5f, Player.transform.localScale.x);
 		Assert.Equal(520f, Player.jumpForce);
 		Run("wait 45");
@@ -337,10 +348,8 @@ public class RunTests : Play
 		WaitUntil(() => Hearts() == 1, 600, "spiked");
 		Assert.Contains("Spikes", World());
 
-		// A slow run (a tuned inspector value) lets a jump from the falling ground land in its gap.
-		WaitUntil(() => falling.transform.position.x - 2f < Player.transform.position.x + 2f, 300, "near the falling ground");
-		Player.runSpeed = Player.runSpeedMax = 2f;
-		WaitUntil(() => falling.transform.position.x - 2f < Player.transform.position.x - 0.6f, 120, "on the falling ground");
+		// A jump from the start of the falling ground lands in its gap.
+		WaitUntil(() => falling.transform.position.x - 4f < Player.transform.position.x - 0.6f, 300, "on the falling ground");
 		Assert.True(fallingBody.isKinematic);
 		Run("press Jump");
 		WaitUntil(() => !fallingBody.isKinematic, 30, "ground falls");
