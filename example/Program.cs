@@ -63,7 +63,7 @@ public static class Program
 			case "drag":
 				ScrollRect scroll = UnityEngine.Object.FindObjectsOfType<ScrollRect>().First(s => s.name == words[1]);
 				scroll.content.anchoredPosition += new Vector2(Number(words[2]), Number(words[3]));
-				scroll.onValueChanged.Invoke(scroll.content.anchoredPosition);
+				Host.Frame();
 				break;
 			case "wait":
 				Host.Frames(int.Parse(words[1]));

@@ -239,6 +239,14 @@ public class FinishTests : Play
 		Assert.DoesNotContain("Continue", Text("Buttons"));
 		Assert.Contains("Music: IntroMusic", shown);
 		Assert.False(ending.gameObject.activeSelf);
+
+		// The next run lands and runs on the ground.
+		Home();
+		Run("wait 600");
+		Assert.Equal(-2.5f, WorldY("Player").Single(), 1);
+		int distance = GameManager.Game.CurrentDistance;
+		Run("wait 60");
+		Assert.True(GameManager.Game.CurrentDistance > distance);
 	}
 
 	[Fact]

@@ -211,6 +211,8 @@ public class MenuTests : Play
 		Run("tap Tap", "wait 60", "tap Shop", "wait 30");
 		Assert.StartsWith("Screen: ItemShop", Show());
 		Image page1 = Find<Image>("Page1"), page2 = Find<Image>("Page2");
+		Assert.Equal(1f, page1.color.a);
+		Assert.True(page2.color.a < 0.5f);
 
 		Run("drag ShopScroll -600 0");
 		Assert.Equal(1f, page2.color.a);
@@ -231,6 +233,8 @@ public class MenuTests : Play
 		Run("tap Menu", "wait 30", "tap PinkoPage", "wait 30");
 		Assert.StartsWith("Screen: ItemShop", Show());
 		Assert.Equal(-815f, Find<ShopArrange>().transform.localPosition.x);
+		Assert.Equal(1f, page2.color.a);
+		Assert.True(page1.color.a < 0.5f);
 	}
 
 	[Fact]

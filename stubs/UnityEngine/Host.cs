@@ -449,6 +449,9 @@ namespace UnityEngine
                 if (coroutines.Contains(co) && !Step(co))
                     coroutines.Remove(co);
 
+            foreach (UI.ScrollRect s in Live<UI.ScrollRect>())
+                if (s.enabled)
+                    s.CheckMoved();
             Renderer.CheckVisibility();
 
             foreach (Pending p in destroys.Where(p => p.due <= Time.time + 1e-5f).ToList())

@@ -194,14 +194,21 @@ namespace UnityEngine
                     continue;
                 bool da = Dynamic(a), db = Dynamic(b);
                 if (da || db)
-                    PushApart(a, b, da, db);
+                    PushApart(a, b, da, db, dt);
             }
         }
 
-        // Pushes the dynamic side (or both, half each) out along the axis of least overlap; a small
-        // vertical overlap is taken as landing, so a body running over the seam of two tiles rests on
-        // them.
-        static void PushApart(Collider2D a, Collider2D b, bool da, bool db)
+        static Vector2 Velocity(Collider2D c)
+        {
+            Rigidbody2D rb = c.attachedRigidbody;
+            return rb != null ? rb.velocity : Vector2.zero;
+        }
+
+        // Pushes the dynamic side (or both, half each) out: back against its motion when this step's
+        // motion brought it in across one side, so a fast fall ends on the ground; else along the axis
+        // of least overlap, a small vertical overlap taken as landing, so a body running over the seam
+        // of two tiles rests on them.
+        static void PushApart(Collider2D a, Collider2D b, bool da, bool db, float dt)
         {
             Rect ra = a.Box, rb = b.Box;
             float ox = Math.Min(ra.xMax, rb.xMax) - Math.Max(ra.xMin, rb.xMin);
@@ -209,8 +216,16 @@ namespace UnityEngine
             if (ox <= 0f || oy <= 0f)
                 return;
             bool alongY = oy <= ox || oy < 0.1f;
-            float depth = alongY ? oy : ox;
             float sign = alongY ? (ra.center.y < rb.center.y ? -1f : 1f) : (ra.center.x < rb.center.x ? -1f : 1f);
+            Vector2 moved = (Velocity(a) - Velocity(b)) * dt;
+            bool inY = moved.y < 0f ? ra.yMin - moved.y >= rb.yMax - contactDistance : moved.y > 0f && ra.yMax - moved.y <= rb.yMin + contactDistance;
+            bool inX = moved.x < 0f ? ra.xMin - moved.x >= rb.xMax - contactDistance : moved.x > 0f && ra.xMax - moved.x <= rb.xMin + contactDistance;
+            if (inY != inX)
+            {
+                alongY = inY;
+                sign = (alongY ? moved.y : moved.x) < 0f ? 1f : -1f;
+            }
+            float depth = alongY ? oy : ox;
             float share = da && db ? 0.5f : 1f;
             if (da)
                 Move(a, sign * depth * share, alongY);

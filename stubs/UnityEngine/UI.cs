@@ -137,5 +137,15 @@ namespace UnityEngine.UI
         public float decelerationRate = 0.135f;
         public bool inertia = true;
         public ScrollRectEvent onValueChanged = new ScrollRectEvent();
+        Vector2 seen;
+
+        // As Unity's, raises onValueChanged after a frame in which the content moved.
+        internal void CheckMoved()
+        {
+            if (content == null || content.anchoredPosition == seen)
+                return;
+            seen = content.anchoredPosition;
+            onValueChanged.Invoke(seen);
+        }
     }
 }
