@@ -147,6 +147,7 @@ public class PlayerControl : MonoBehaviour
     {
         this.gameObject.SetActive(false);
         this.transform.position = startPos;
+        body.velocity = Vector2.zero;
 
         continuePos = new Vector3(-2.85f, 2.76f, 0f);
 

@@ -240,9 +240,8 @@ public class FinishTests : Play
 		Assert.Contains("Music: IntroMusic", shown);
 		Assert.False(ending.gameObject.activeSelf);
 
-		// The next run lands and runs on the ground.
-		Home();
-		Run("wait 600");
+		// Held screens: the next run still lands and runs on the ground.
+		Run("wait 510", "tap Home", "wait 480", "tap Play", "wait 600");
 		Assert.Equal(-2.5f, WorldY("Player").Single(), 1);
 		int distance = GameManager.Game.CurrentDistance;
 		Run("wait 60");
