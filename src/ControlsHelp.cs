@@ -12,7 +12,7 @@ public class ControlsHelp : MenuScreen
 	
 	public void HideHelp(SimpleTween.Callback callback = null)
 	{
-		HideMenu(Hidden);
+		HideMenu(callback ?? Hidden);
 	}
 	
 	void Hidden()

@@ -11,7 +11,7 @@ public class HUDController : MenuScreen
 	{
         ShowMenu(null);
         // After 0.3 s the third heart animates out, leaving two. After 1 s the HUD is shown again
-        // if no menu animation is running.
+        // if its show has not finished.
         Invoke("RemoveHeartAtStart", 0.3f);
         Invoke("CheckHUD",1.0f);
     }
@@ -26,7 +26,7 @@ public class HUDController : MenuScreen
 
     void CheckHUD()
     {
-        if (activeAnimCount == 0)
+        if (activeAnimCount != 0)
         {
             EnableHUD();
         }

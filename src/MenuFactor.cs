@@ -183,6 +183,8 @@ public class MenuFactor : MonoBehaviour
             rect.localScale = startScale;
             tween = SimpleTweener.AddTween<Vector2>(delegate { return rect.anchoredPosition; }, delegate (Vector2 x) { rect.anchoredPosition = x; }, startPos, animTimeIn).Delay(delayIn).Ease(easingIn).OnCompleted(callback);
         }
+        else if (inAnim == AnimType.None && callback != null)
+            callback();
 	}
     
 	public void AnimateOut(Callback callback)
@@ -222,6 +224,8 @@ public class MenuFactor : MonoBehaviour
         {
             tween = SimpleTweener.AddTween<Vector2>(delegate { return rect.anchoredPosition; }, delegate (Vector2 x) { rect.anchoredPosition = x; }, offScreenPosOutAnim, animTimeOut).Delay(delayOut).Ease(easingOut).OnCompleted(callback);
         }
+        else if (outAnim == AnimType.None && callback != null)
+            callback();
     }
 
     void DoIdleAnim()

@@ -107,8 +107,8 @@ public class MenuScreen : MonoBehaviour
             if (animCompletedCallback != null)
             {
                 animCompletedCallback();
-                gameObject.SetActive(false);
             }
+            gameObject.SetActive(false);
         }
     }
 
@@ -124,7 +124,8 @@ public class MenuScreen : MonoBehaviour
 
             screen.ShowMenu(callback);
             currentScreen = screen;
-            reservedScreen.gameObject.SetActive(false);
+            if (reservedScreen != null)
+                reservedScreen.gameObject.SetActive(false);
         }
     }
 

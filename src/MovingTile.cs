@@ -44,9 +44,9 @@ public class MovingTile : MonoBehaviour {
 			// The effect follows the tile's block as it scrolls and is removed after 2 seconds.
 			fx.transform.parent = transform.parent;
 			Destroy (fx, 2.0f);
-			SoundManager.PlaySfx (destroySFX);
-			gameObject.SetActive (false);
 		}
+		SoundManager.PlaySfx (destroySFX);
+		gameObject.SetActive (false);
 	}
 
 }

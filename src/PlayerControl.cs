@@ -256,7 +256,9 @@ public class PlayerControl : MonoBehaviour
             pooHeight = modifyPooHeight;
 
             // Poison runs in two stages: after poisonTimer - 1.5 s (8.5 s by default) the state
-            // moves to 2, and 1.5 s later the player is detoxed, totalling poisonTimer.
+            // moves to 2, and 1.5 s later the player is detoxed, totalling poisonTimer. A pending
+            // stage from an earlier poison is dropped, so the new one runs its full time.
+            CancelInvoke("unPoison");
             Invoke("unPoison", poisonTimer - 1.5f);
             PlayerAlarmOn();
         }
@@ -683,7 +685,7 @@ public class PlayerControl : MonoBehaviour
                 // The cape blinks during its last 1.5 s as a warning.
                 if(invincibilityTimer < 1.5f)
                 {
-                    if (invincibleTimer > 0.05f)
+                    if (invincibilityTimer > 0.05f)
                     {
                         capeWear.enabled = Mathf.Cos(invincibilityTimer * 30) > 0f;
                     }

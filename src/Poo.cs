@@ -46,11 +46,14 @@ public class Poo : MonoBehaviour
                 {
                     bossControl.Attacked();
 
-                    GameObject particleRef = (GameObject)Instantiate(impactParticles, transform.position, Quaternion.identity);
-                    // Parented to the boss so the effect follows it until it is removed after 2
-                    // seconds.
-                    particleRef.transform.parent = coll.transform;
-                    Destroy(particleRef, 2f);
+                    if (impactParticles != null)
+                    {
+                        GameObject particleRef = (GameObject)Instantiate(impactParticles, transform.position, Quaternion.identity);
+                        // Parented to the boss so the effect follows it until it is removed after 2
+                        // seconds.
+                        particleRef.transform.parent = coll.transform;
+                        Destroy(particleRef, 2f);
+                    }
                 }
             }
             else if ( coll.gameObject.CompareTag("Tete") ) // if hit a tete
@@ -73,7 +76,7 @@ public class Poo : MonoBehaviour
                     {
                         enemyControl.OnKilled();
                     }
-                    else
+                    else if (impactParticles != null)
                     {
                         GameObject particleRef = (GameObject)Instantiate(impactParticles, transform.position, Quaternion.identity);
                         Destroy(particleRef, 2f);

@@ -76,15 +76,15 @@ public class Ranking : MonoBehaviour
     }
 
     /// <summary>
-    /// Only a successful sign-in opens the UI and hides the loading wheel.
+    /// Only a successful sign-in opens the UI; the loading wheel hides whatever the result.
     /// </summary>
     public void LoginCalBackFromLeaderBoard(bool result)
     {
         if (result)
         {
             Social.ShowLeaderboardUI();
-            loadingWheel.SetActive(false);
         }
+        loadingWheel.SetActive(false);
     }
 
     public void LoginCalBackFromAchievement(bool result)
@@ -92,8 +92,8 @@ public class Ranking : MonoBehaviour
         if (result)
         {
             Social.ShowAchievementsUI();
-            loadingWheel.SetActive(false);
         }
+        loadingWheel.SetActive(false);
     }
 
     public void UpdateScore(int score)

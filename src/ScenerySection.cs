@@ -68,9 +68,8 @@ public class ScenerySection : MonoBehaviour
 		foreach (Items b in GetComponentsInChildren<Items>(true))
 			b.Used = false;
 		
-		// Without the inactive flag, blocks already inside disabled containers are not found and
-		// keep their container.
-		foreach (SceneryBlock block in GetComponentsInChildren<SceneryBlock>()) {
+		// Includes inactive children so blocks in the disabled containers go back too.
+		foreach (SceneryBlock block in GetComponentsInChildren<SceneryBlock>(true)) {
 			block.transform.parent = inactiveBlocks;
 		}
 	}

@@ -349,6 +349,17 @@ public class MenuTests : Play
 		Assert.DoesNotContain("Achievements:", o);
 		Assert.False(wheel.activeSelf);
 
+		// A sign-in that fails, the network lost before it answers, hides the wheel too.
+		foreach (string board in new[] { "Leaderboard", "Achievements" })
+		{
+			Environment.SetEnvironmentVariable("UNITY_OFFLINE", null);
+			Run("tap " + board);
+			Assert.True(wheel.activeSelf);
+			Environment.SetEnvironmentVariable("UNITY_OFFLINE", "1");
+			Assert.DoesNotContain(board + ":", Output("wait 2"));
+			Assert.False(wheel.activeSelf);
+		}
+
 		Environment.SetEnvironmentVariable("UNITY_OFFLINE", null);
 		Run("tap Achievements");
 		Assert.True(wheel.activeSelf);
@@ -430,6 +441,19 @@ public class MenuTests : Play
 		Assert.True(PointManager.Point.DataLoaded);
 		Assert.Contains("BagPinko: 1000", Show());
 		Assert.True(Record().GetWelcomeGift);
+	}
+
+	[Fact]
+	public void ScreensSetToAnimateNothingStillHandOverToTheNext()
+	{
+		Returning(0, 0, 0);
+		Run("tap Tap", "wait 60");
+		// The title leaves and the fader comes in without an animation.
+		foreach (MenuFactor f in GameManager.Game.startMenu.GetComponentsInChildren<MenuFactor>().Concat(GameManager.Game.fader.GetComponentsInChildren<MenuFactor>(true)))
+			f.inAnim = f.outAnim = MenuFactor.AnimType.None;
+		Run("tap Play", "wait 60");
+		Assert.Equal("Screen: IntroScreen", ScreenName());
+		Assert.False(GameManager.Game.startMenu.gameObject.activeSelf);
 	}
 
 	[Fact]

@@ -114,12 +114,15 @@ public class RunTests : Play
 		Assert.StartsWith("Player (-2.8, -2.5), BG_Wall (0, 0)", Shown("World"));
 		Assert.DoesNotContain("CapeWear", World());
 		Assert.Equal(new[] { "StartBlock" }, GameManager.Game.mainLayer.activeBlocks.Select(b => b.name.Replace("(Clone)", "")).Distinct());
-		// The last run's cape does not end in this one.
-		bool alarm = false;
+		// The last run's cape does not end in this one, and once down to two the hearts are not
+		// shown afresh a second later.
+		bool alarm = false, two = false;
 		for (int i = 0; i < 240; i++)
 		{
 			Run("wait 1");
 			alarm |= InView("PlayerAlarm");
+			Assert.False(two && Hearts() != 2);
+			two |= Hearts() == 2;
 		}
 		Assert.False(alarm);
 		Assert.Equal(2, Hearts());
@@ -324,6 +327,10 @@ public class RunTests : Play
 		Begin();
 		Items poison = Place(Find<Items>("Poison"), 2f);
 		WaitUntil(() => !poison.gameObject.activeSelf, 60, "poison taken");
+		// A poison taken while poisoned runs its own full time.
+		Run("wait 120");
+		Place(poison, 2f);
+		WaitUntil(() => !poison.gameObject.activeSelf, 60, "poison taken again");
 		Assert.Equal(0.5f, Player.transform.localScale.x);
 		Assert.Equal(520f, Player.jumpForce);
 		Assert.Contains("PlayerAlarm", World());
