@@ -21,7 +21,7 @@ public class HUDController : MenuScreen
         // Cancels any pending heart removal or HUD check so they cannot fire after the HUD is
         // hidden.
         CancelInvoke();
-        HideMenu(GetCallback);
+        HideMenu(null);
     }
 
     void CheckHUD()
