@@ -150,7 +150,7 @@ public class BossControl : MonoBehaviour
 		if(wing != null) wing.gameObject.SetActive(true);
 		if(wind != null) wind.SetActive(true);
 
-		GameObject tempFruit = Instantiate(tetePrefeb, attackPostion, transform.rotation) as GameObject;
+		GameObject tempFruit = Instantiate(tetePrefeb, attackPostion, transform.rotation);
 		tempFruit.GetComponent<TeteControl>().moveSpeed = 1f;
 		AttackTimer();
 	}
@@ -165,11 +165,11 @@ public class BossControl : MonoBehaviour
 		MissionManager.instance.MissionProgress();
 		if(deathParticles != null)
 		{
-			GameObject tempDeathParticles = Instantiate(deathParticles, transform.position, Quaternion.identity) as GameObject;
+			GameObject tempDeathParticles = Instantiate(deathParticles, transform.position, Quaternion.identity);
 			tempDeathParticles.transform.parent = transform.parent;
 			Destroy(tempDeathParticles, 2f);
 
-			GameObject tempPoint = Instantiate(getPointPrefeb, transform.position, transform.rotation) as GameObject;
+			GameObject tempPoint = Instantiate(getPointPrefeb, transform.position, transform.rotation);
 			tempPoint.transform.parent = transform.parent;
 			tempPoint.GetComponent<PointGet>().value = value;
 			Destroy(tempPoint, 1f);

@@ -60,7 +60,7 @@ public class EnemyControl : MonoBehaviour
 	public void GetPoint()
 	{
 		Vector3 pointPos = new Vector3(0.3f, 0.4f, 0);
-		GameObject tempPoint = Instantiate(getPointPrefeb, transform.position + pointPos, transform.rotation) as GameObject;
+		GameObject tempPoint = Instantiate(getPointPrefeb, transform.position + pointPos, transform.rotation);
 		tempPoint.transform.parent = transform.parent;
 		tempPoint.GetComponent<PointGet>().value = value;
 		// RGB 255, 204, 44 divided by 255 gives the 0 to 1 Color range.
@@ -73,17 +73,17 @@ public class EnemyControl : MonoBehaviour
 		// The point popup and mask particles spawn only when deathParticles is set.
 		if(deathParticles != null)
 		{
-			GameObject tempDeathParticles = Instantiate(deathParticles, transform.position, Quaternion.identity) as GameObject;
+			GameObject tempDeathParticles = Instantiate(deathParticles, transform.position, Quaternion.identity);
 			tempDeathParticles.transform.parent = transform.parent;
 			Destroy(tempDeathParticles, 2f);
 			
-			GameObject tempPoint = Instantiate(getPointPrefeb, transform.position, transform.rotation) as GameObject;
+			GameObject tempPoint = Instantiate(getPointPrefeb, transform.position, transform.rotation);
 			tempPoint.transform.parent = transform.parent;
 			tempPoint.GetComponent<PointGet>().value = value;
 			Destroy(tempPoint, 1f);
 			if(maskOn)
 			{
-				GameObject tempMaskParticles = Instantiate(maskParticles, transform.position, transform.rotation) as GameObject;
+				GameObject tempMaskParticles = Instantiate(maskParticles, transform.position, transform.rotation);
 				tempMaskParticles.transform.parent = transform.parent;
 				Destroy(tempMaskParticles, 1f);
 			}

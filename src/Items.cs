@@ -55,14 +55,14 @@ public class Items :  Collectable  {
 
         
 		if(particlesPrefab!=null) {	//폭발효과가 있을 경우 폭발시키고, 2초후 제거
-			GameObject particles = Instantiate(particlesPrefab, transform.position, Quaternion.identity) as GameObject;
+			GameObject particles = Instantiate(particlesPrefab, transform.position, Quaternion.identity);
 			particles.transform.parent = transform.parent;
 			Destroy(particles, 2);			
             // A score popup appears only when particlesPrefab is set and value is above zero, so
             // Life, Poison and SuperWeapon never show one.
             if (value > 0)
             {
-                GameObject getPoint = Instantiate(getPointPrefeb, transform.position, transform.rotation) as GameObject;
+                GameObject getPoint = Instantiate(getPointPrefeb, transform.position, transform.rotation);
                 getPoint.transform.parent = transform.parent;
                 getPoint.GetComponent<PointGet>().value = value;
                 Destroy(getPoint, 1);

@@ -88,7 +88,7 @@ public class LevelManager : MonoBehaviour {
 				GameObject bgWall = GameObject.FindGameObjectWithTag ("BG_Wall");
 				SetBGWall bgSetting = bgWall.GetComponent<SetBGWall>();
 				bgSetting.FadeOut ();
-				GameObject newBgWall = Instantiate (BG_WallPrefeb, transform.position, transform.rotation) as GameObject; 
+				GameObject newBgWall = Instantiate (BG_WallPrefeb, transform.position, transform.rotation); 
 				newBgWall.transform.parent = gameObject.transform;
 				SpriteRenderer newBg = newBgWall.GetComponent<SpriteRenderer>();
 				SetBGWall newBgSetting = newBgWall.GetComponent<SetBGWall>();
@@ -111,7 +111,7 @@ public class LevelManager : MonoBehaviour {
 				GameObject bgWall = GameObject.FindGameObjectWithTag ("BG_Wall");
 				SetBGWall bgSetting = bgWall.GetComponent<SetBGWall>();
 				bgSetting.FadeOut ();
-				GameObject newBgWall = Instantiate (BG_WallPrefeb, transform.position, transform.rotation) as GameObject; 
+				GameObject newBgWall = Instantiate (BG_WallPrefeb, transform.position, transform.rotation); 
 				newBgWall.transform.parent = gameObject.transform;
 				SpriteRenderer newBg = newBgWall.GetComponent<SpriteRenderer>();
 				SetBGWall newBgSetting = newBgWall.GetComponent<SetBGWall>();

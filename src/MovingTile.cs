@@ -40,7 +40,7 @@ public class MovingTile : MonoBehaviour {
 	{
 		// Destroy object if super poo hits
 		if (tileParticle != null) {
-			GameObject fx = Instantiate (tileParticle, transform.position, Quaternion.identity) as GameObject;
+			GameObject fx = Instantiate (tileParticle, transform.position, Quaternion.identity);
 			// The effect follows the tile's block as it scrolls and is removed after 2 seconds.
 			fx.transform.parent = transform.parent;
 			Destroy (fx, 2.0f);

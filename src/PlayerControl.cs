@@ -340,7 +340,7 @@ public class PlayerControl : MonoBehaviour
 
         if (continueWingParticles != null)
         {
-            GameObject effect = Instantiate(continueWingParticles, this.transform.position, Quaternion.identity) as GameObject;
+            GameObject effect = Instantiate(continueWingParticles, this.transform.position, Quaternion.identity);
             Destroy(effect, 2f);
         }
     }
@@ -500,7 +500,7 @@ public class PlayerControl : MonoBehaviour
     {
         if (deathParticles != null)
         {
-            GameObject effect = Instantiate(deathParticles, this.transform.position, this.transform.rotation) as GameObject;
+            GameObject effect = Instantiate(deathParticles, this.transform.position, this.transform.rotation);
             Destroy(effect, 1f);
         }
 
@@ -548,7 +548,7 @@ public class PlayerControl : MonoBehaviour
             body.velocity = velocity;
             body.AddForce(new Vector2(0, jumpForce));
 
-            GameObject jumpEffect = Instantiate(jumpParticles, this.transform.position + new Vector3(0, -0.7f, 0), this.transform.rotation) as GameObject;
+            GameObject jumpEffect = Instantiate(jumpParticles, this.transform.position + new Vector3(0, -0.7f, 0), this.transform.rotation);
             Destroy(jumpEffect, 1f);
         }
     }
@@ -565,7 +565,7 @@ public class PlayerControl : MonoBehaviour
         // Fixed 900 force, ignoring ground state and poison jump strength.
         body.AddForce(new Vector2(0, 900f));
 
-        GameObject jumpEffect = Instantiate(jumpParticles, this.transform.position + new Vector3(0, -0.7f, 0), this.transform.rotation) as GameObject;
+        GameObject jumpEffect = Instantiate(jumpParticles, this.transform.position + new Vector3(0, -0.7f, 0), this.transform.rotation);
         Destroy(jumpEffect, 1f);
     }
 

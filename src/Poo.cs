@@ -48,7 +48,7 @@ public class Poo : MonoBehaviour
 
                     if (impactParticles != null)
                     {
-                        GameObject particleRef = (GameObject)Instantiate(impactParticles, transform.position, Quaternion.identity);
+                        GameObject particleRef = Instantiate(impactParticles, transform.position, Quaternion.identity);
                         // Parented to the boss so the effect follows it until it is removed after 2
                         // seconds.
                         particleRef.transform.parent = coll.transform;
@@ -60,7 +60,7 @@ public class Poo : MonoBehaviour
             {
                 if (impactParticles != null)
                 {
-                    GameObject particleRef = (GameObject)Instantiate(impactParticles, transform.position, Quaternion.identity);
+                    GameObject particleRef = Instantiate(impactParticles, transform.position, Quaternion.identity);
                     Destroy(particleRef, 2f);
                 }
 
@@ -78,7 +78,7 @@ public class Poo : MonoBehaviour
                     }
                     else if (impactParticles != null)
                     {
-                        GameObject particleRef = (GameObject)Instantiate(impactParticles, transform.position, Quaternion.identity);
+                        GameObject particleRef = Instantiate(impactParticles, transform.position, Quaternion.identity);
                         Destroy(particleRef, 2f);
                     }
                 }
@@ -88,7 +88,7 @@ public class Poo : MonoBehaviour
         {
             if (impactParticles != null)
             {
-                GameObject particleRef = (GameObject)Instantiate(impactParticles, transform.position, Quaternion.identity);
+                GameObject particleRef = Instantiate(impactParticles, transform.position, Quaternion.identity);
                 // movingTile cannot be parent of particleRef, so no explosion sound as it is disabled upon parent's disabled
                 if ( !coll.gameObject.CompareTag("MovingTile") )
                 {

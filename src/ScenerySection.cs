@@ -51,7 +51,7 @@ public class ScenerySection : MonoBehaviour
 			Debug.LogError ("No SceneryBlock objects found in section " + gameObject.name);
 		} else if (blocks.Length < 3 && gameObject.name != "BossSection") {
 			for (int i = blocks.Length; i < 3; i++) {
-				GameObject block = Instantiate (blocks [0].gameObject) as GameObject;
+				GameObject block = Instantiate (blocks [0].gameObject);
 				block.transform.parent = transform;
 			}
 			blocks = GetComponentsInChildren<SceneryBlock> ();

@@ -47,7 +47,7 @@ public class Superpoo : MonoBehaviour
                 {
                     bossControl.Attacked();
 
-                    GameObject particleRef = (GameObject)Instantiate(impactParticles, transform.position, Quaternion.identity);
+                    GameObject particleRef = Instantiate(impactParticles, transform.position, Quaternion.identity);
                     particleRef.transform.parent = coll.transform;
                     Destroy(particleRef, 2f);
                 }
@@ -56,7 +56,7 @@ public class Superpoo : MonoBehaviour
             {
                 if (impactParticles != null)
                 {
-                    GameObject particleRef = (GameObject)Instantiate(impactParticles, transform.position, Quaternion.identity);
+                    GameObject particleRef = Instantiate(impactParticles, transform.position, Quaternion.identity);
                     Destroy(particleRef, 2f);
                 }
 
@@ -71,7 +71,7 @@ public class Superpoo : MonoBehaviour
         else if (coll.gameObject.CompareTag("MovingTile"))
         {
             // Not parented, so the effect stays even if the tile is disabled.
-            GameObject particleRef = (GameObject)Instantiate(impactParticles, transform.position, Quaternion.identity);
+            GameObject particleRef = Instantiate(impactParticles, transform.position, Quaternion.identity);
             Destroy(particleRef, 2f);
 
             coll.GetComponent<MovingTile>().HitBySuperPoo();

@@ -33,7 +33,7 @@ public class TeteControl : MonoBehaviour
 	{
 		if(deathParticles != null)
 		{
-			GameObject tempDeathParticles = Instantiate(deathParticles, transform.position, Quaternion.identity) as GameObject;
+			GameObject tempDeathParticles = Instantiate(deathParticles, transform.position, Quaternion.identity);
 			Destroy(tempDeathParticles, 2f);
 		}
 
