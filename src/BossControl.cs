@@ -150,8 +150,8 @@ public class BossControl : MonoBehaviour
 		if(wing != null) wing.gameObject.SetActive(true);
 		if(wind != null) wind.SetActive(true);
 
-		GameObject tempFruit = Instantiate(tetePrefeb, attackPostion, transform.rotation);
-		tempFruit.GetComponent<TeteControl>().moveSpeed = 1f;
+		GameObject tempTete = Instantiate(tetePrefeb, attackPostion, transform.rotation);
+		tempTete.GetComponent<TeteControl>().moveSpeed = 1f;
 		AttackTimer();
 	}
 

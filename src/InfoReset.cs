@@ -67,13 +67,12 @@ public class InfoReset : MonoBehaviour {
 
     void Update() {
 
-        // This local reads the live RectTransform, not the cached position field.
-        float position = GetComponent<RectTransform>().localPosition.y;
+        float currentY = GetComponent<RectTransform>().localPosition.y;
         // The top button turns on after scrolling more than 40 units below the top (y above -700).
-        if(position > -700f && !btnOn) {
+        if(currentY > -700f && !btnOn) {
             btnOn = true;
         }
-        else if(position < -700f && btnOn) {
+        else if(currentY < -700f && btnOn) {
             btnOn = false;
         }
 

@@ -22,13 +22,13 @@ public class MenuScreen : MonoBehaviour
     /// Every MenuScreen's Awake overwrites this static, so it holds the value of whichever Awake
     /// ran last.
     /// </summary>
-    public static int SceneID{get{return sceneIDD;}set{sceneIDD = value;}}
-    static int sceneIDD;
+    public static int SceneID{get{return lastSceneID;}set{lastSceneID = value;}}
+    static int lastSceneID;
 
     protected virtual void Awake()
     {
         menuFactors = GetComponentsInChildren<MenuFactor>();
-        sceneIDD = sceneID;
+        lastSceneID = sceneID;
     }
 
     /// <summary>

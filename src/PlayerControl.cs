@@ -396,10 +396,10 @@ public class PlayerControl : MonoBehaviour
             bool attackOnHead = !isGrounded && body.velocity.y < 0;
             if (coll.gameObject.CompareTag("Tete"))
             {
-                TeteControl bossCom = coll.gameObject.GetComponent<TeteControl>();
-                if (bossCom != null && (IsInvincible || attackOnHead))
+                TeteControl teteCom = coll.gameObject.GetComponent<TeteControl>();
+                if (teteCom != null && (IsInvincible || attackOnHead))
                 {
-                    bossCom.OnKilled();
+                    teteCom.OnKilled();
                     GameManager.Game.KillFeet++;
 
                     if (IsInvincible == true && invincibleType == true)
@@ -707,10 +707,10 @@ public class PlayerControl : MonoBehaviour
         }
         else
         {
-            var prevPosition = new Vector3(continuePos.x, this.transform.position.y, this.transform.position.z);
+            var targetPosition = new Vector3(continuePos.x, this.transform.position.y, this.transform.position.z);
             // Eases x back toward continuePos.x by returnSpeed (2%) of the gap each frame, keeping
             // y.
-            this.transform.position = Vector3.Lerp(this.transform.position, prevPosition, returnSpeed);
+            this.transform.position = Vector3.Lerp(this.transform.position, targetPosition, returnSpeed);
         }
     }
 

@@ -15,7 +15,7 @@ public enum SocialService
 /// </summary>
 public class Ranking : MonoBehaviour
 {
-    private SocialService socialStatus;
+    private SocialService socialService;
 
     public GameObject loadingWheel;
 
