@@ -3,9 +3,6 @@ using UnityEngine.UI;
 
 public class CollectCoinsMission : Mission
 {
-	/// <summary>
-	/// Progress is coins over target, so a targetGoal of 0 makes the ratio infinite or NaN.
-	/// </summary>
 	public override string MissionTitle
 	{
 		get { return string.Format("Collect {0} Coins", targetGoal); }
@@ -26,6 +23,9 @@ public class CollectCoinsMission : Mission
 		get { return failScore; }
 	}
 
+	/// <summary>
+	/// Progress is coins over target, so a targetGoal of 0 makes the ratio infinite or NaN.
+	/// </summary>
 	public override void MissionProgress() {
 		if (onGoing) {
 			gotOn = (float)GameManager.Game.CoinCollect / (float)targetGoal;

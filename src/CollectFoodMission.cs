@@ -3,9 +3,6 @@ using UnityEngine.UI;
 
 public class CollectFoodMission : Mission
 {
-	/// <summary>
-	/// Progress is food count over target; a target of 0 is not guarded.
-	/// </summary>
 	public override string MissionTitle
 	{
 		get { return string.Format("Get {0} Foods", targetGoal); }
@@ -26,6 +23,9 @@ public class CollectFoodMission : Mission
 		get { return failScore; }
 	}
 
+	/// <summary>
+	/// Progress is food count over target; a target of 0 is not guarded.
+	/// </summary>
 	public override void MissionProgress() {
 		if (onGoing) {
 			gotOn = (float)GameManager.Game.FoodCollect / (float)targetGoal;

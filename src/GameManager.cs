@@ -67,10 +67,6 @@ public class GameManager : MonoBehaviour
 	/// 1 when escape opened the pause menu; a second escape then goes to the title screen.
 	/// </summary>
 	int pauseByESC;
-	/// <summary>
-	/// ShiftScreen maps menu scene IDs: 1 quits, 4 and unknown toggle pause, 5 and 6 use the escape
-	/// pause logic, 7 leaves the shop.
-	/// </summary>
 	static SimpleTween.Callback kp;
 	
 	//properties
@@ -553,6 +549,10 @@ public class GameManager : MonoBehaviour
 		}
 	}
 	
+	/// <summary>
+	/// ShiftScreen maps menu scene IDs: 1 quits, 4 and unknown toggle pause, 5 and 6 use the escape
+	/// pause logic, 7 leaves the shop.
+	/// </summary>
 	void ShiftScreen()
 	{
 		int scene;

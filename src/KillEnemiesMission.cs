@@ -3,9 +3,6 @@ using UnityEngine.UI;
 
 public class KillEnemiesMission : Mission
 {
-	/// <summary>
-	/// Progress is kills over target; a target of 0 is not guarded.
-	/// </summary>
 	public override string MissionTitle
 	{
 		get { return string.Format("Kill {0} Enemies", targetGoal); }
@@ -26,6 +23,9 @@ public class KillEnemiesMission : Mission
 		get { return failScore; }
 	}
 
+	/// <summary>
+	/// Progress is kills over target; a target of 0 is not guarded.
+	/// </summary>
 	public override void MissionProgress() {
 		if (onGoing) {
 			gotOn = (float)GameManager.Game.KillEnemy  / (float)targetGoal;

@@ -3,9 +3,6 @@ using UnityEngine.UI;
 
 public class KillWithFeetMission : Mission
 {
-	/// <summary>
-	/// Progress is feet kills over target; a target of 0 is not guarded.
-	/// </summary>
 	public override string MissionTitle
 	{
 		get { return string.Format("Kill {0} Enemies With Feet", targetGoal); }
@@ -26,6 +23,9 @@ public class KillWithFeetMission : Mission
 		get { return failScore; }
 	}
 
+	/// <summary>
+	/// Progress is feet kills over target; a target of 0 is not guarded.
+	/// </summary>
 	public override void MissionProgress() {
 		if (onGoing) {
 			gotOn = (float)GameManager.Game.KillFeet  / (float)targetGoal;

@@ -4,9 +4,6 @@ using UnityEngine.UI;
 public class RunDistanceMission : Mission
 {
 	
-	/// <summary>
-	/// Progress is distance over target; this mission polls every frame itself.
-	/// </summary>
 	public override string MissionTitle
 	{
 		get { return string.Format("Run {0} Meters", targetGoal); }
@@ -27,6 +24,9 @@ public class RunDistanceMission : Mission
 		get { return failScore; }
 	}
 
+	/// <summary>
+	/// Progress is distance over target; this mission polls every frame itself.
+	/// </summary>
 	public override void MissionProgress()
 	{
 		

@@ -13,11 +13,11 @@ namespace bralelix
         public const string leaderboard_top_player = "LEADERBOARD_ID_TOP_PLAYER";
 
         //google game achievements
-        public const string achievement_kill_5_enemies_with_feet = "ACHIEVEMENT_ID_KILL_5_ENEMIES_WITH_FEET";
         /// <summary>
         /// One ID per threshold: kills 20/50/70/100, with feet 1/3/5/10, foods 5/10/20/30, coins
         /// 20/50/100/200, meters 100/800/1800/2500; e.g. a 900-meter run passes both 100 and 800.
         /// </summary>
+        public const string achievement_kill_5_enemies_with_feet = "ACHIEVEMENT_ID_KILL_5_ENEMIES_WITH_FEET";
         public const string achievement_get_5_foods = "ACHIEVEMENT_ID_GET_5_FOODS";
         public const string achievement_kill_20_enemies = "ACHIEVEMENT_ID_KILL_20_ENEMIES";
         public const string achievement_kill_70_enemies = "ACHIEVEMENT_ID_KILL_70_ENEMIES";
