@@ -66,11 +66,6 @@ namespace UnityEngine
             return (T)Host.Clone(original, position, rotation);
         }
 
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            return Host.Clone(original, position, rotation);
-        }
-
         public static T FindObjectOfType<T>() where T : Object
         {
             return (T)Host.FindActive(typeof(T)).FirstOrDefault();
