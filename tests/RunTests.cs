@@ -282,7 +282,10 @@ public class RunTests : Play
 		Run("wait 30");
 		Assert.Contains("Player", World());
 
-		Place(enemies[1], 2f, false);
+		// The same enemy, switched off and on again as its block's reuse does, hits again.
+		enemies[0].gameObject.SetActive(false);
+		Run("wait 1");
+		Place(enemies[0], 2f, false);
 		WaitUntil(() => Hearts() == 0, 240, "second hit");
 		Assert.Equal("none", Shown("Screen"));
 		Place(enemies[2], 2f, false);
